@@ -17,10 +17,10 @@ run "$p"
 ok '[[ $rc == 0 && $out == *src/main.cpp* && $out == *src/lib/twice.cpp* ]]'
 ok '[[ $(./a.out) == 42 ]]'
 
-# error path: g++'s error for the broken file is raised
-put "$t/bad/src/bad.cpp" 'int x = y;\n'
+# error path: all of g++'s errors for the broken file are raised
+put "$t/bad/src/bad.cpp" 'int x = y;\nint z = w;\n'
 run "$t/bad"
-ok '[[ $rc != 0 && $out == *InvalidOperationException*src/bad.cpp:1:*error* ]]'
+ok '[[ $rc != 0 && $out == *InvalidOperationException*src/bad.cpp:1:*error*src/bad.cpp:2:*error* ]]'
 
 echo "$pass passed, $fail failed"
 (( fail == 0 ))

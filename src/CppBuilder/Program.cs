@@ -24,7 +24,8 @@ namespace CppBuilder {
                     do {
 
                         error.Append(process.StandardError.ReadLine() + "\n");
-                    } while (!process.HasExited);
+                    } while (!process.StandardError.EndOfStream);
+                    process.WaitForExit();
                     if (process.ExitCode != 0)
                         throw new InvalidOperationException(error.ToString());
                     Console.WriteLine(process.StandardOutput.ReadToEnd());
